@@ -1,0 +1,17 @@
+namespace BribeNor.Helpers
+{
+    /// <summary>
+    /// File dialogs. Open methods report success together with the chosen paths.
+    /// </summary>
+    public interface IFileHelper
+    {
+        (bool successOpening, string[] filePaths) OpenPdfFileWithDialog();
+        (bool successOpening, string[] filePaths) OpenFileToImportWithDialog();
+
+        string ShowSaveDialogForExport();
+        /// <summary>
+        /// An empty default name gives no suggested file name.
+        /// </summary>
+        string ShowSaveAsDialog(string defaultFileName = "");
+    }
+}

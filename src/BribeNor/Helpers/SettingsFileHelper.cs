@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using static System.Runtime.InteropServices.RuntimeInformation;
+
+namespace BribeNor.Helpers;
+
+public interface ISettingsFileHelper
+{
+    MyInnerSettings myInnerSettings { get; }
+    void AddUpdateAppSettings(string key, string value);
+    void AddUpdateAppSettings(List<(string Key, string Value)> valueList);
+    void SaveUserSettings();
+    (bool Success, string Value) ReadSetting(string key);
+}
+
+/// <summary>
+/// Settings are two parallel lists, and a key and its value share an index. Each add or update
+/// rewrites the whole file at once.
+/// </summary>
+public class SettingsFileHelper : ISettingsFileHelper
+{
+    public const string UserSettingsFilename = "flexiblepdf.xml";
+    public string userSettingsPath = "";
+
+    public SettingsFileHelper()
+    {
+        userSettingsPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
+            Path.DirectorySeparatorChar +
+            UserSettingsFilename;
+
+        if (File.Exists(userSettingsPath))
+        {
+            myInnerSettings = MyInnerSettings.Read(userSettingsPath);
+        }
+        // Covers a missing file and a file that deserialises to something other than
+        // MyInnerSettings.
+        if (myInnerSettings == null)
+        {
+            myInnerSettings = new MyInnerSettings();
+            myInnerSettings.MyKeyList = new List<string>();
+            myInnerSettings.MyValueList = new List<string>();
+        }
+    }
+
+    public MyInnerSettings myInnerSettings { get; private set; }
+    public void SaveUserSettings()
+    {
+        myInnerSettings.Save(userSettingsPath);
+    }
+
+    public (bool Success, string Value) ReadSetting(string key)
+    {
+        (bool success, string Value) result = (false, "");
+        // Lookup uses the list's default string equality, so keys are case-sensitive. A missing
+        // key gives (false, "").
+        var keyIndex = myInnerSettings.MyKeyList.IndexOf(key);
+        if (keyIndex > -1)
+        {
+            return (true, myInnerSettings.MyValueList[keyIndex]);
+        }
+
+        return result;
+    }
+
+    public void AddUpdateAppSettings(string key, string value)
+    {
+        var keyIndex = myInnerSettings.MyKeyList.IndexOf(key);
+        if (keyIndex == -1)
+        {
+            myInnerSettings.MyKeyList.Add(key);
+            myInnerSettings.MyValueList.Add(value);
+        }
+        else
+        {
+            myInnerSettings.MyValueList[keyIndex] = value;
+        }
+
+        SaveUserSettings();
+    }
+
+    /// <summary>
+    /// The file is written once after the whole batch. A key repeated in the batch ends up with its
+    /// last value.
+    /// </summary>
+    public void AddUpdateAppSettings(List<(string Key, string Value)> valueList)
+    {
+        foreach (var value in valueList)
+        {
+
+            var keyIndex = myInnerSettings.MyKeyList.IndexOf(value.Key);
+            if (keyIndex == -1)
+            {
+                myInnerSettings.MyKeyList.Add(value.Key);
+                myInnerSettings.MyValueList.Add(value.Value);
+            }
+            else
+            {
+                myInnerSettings.MyValueList[keyIndex] = value.Value;
+            }
+        }
+        SaveUserSettings();
+    }
+}
+
+public class MyInnerSettings
+{
+    public List<string> MyKeyList { get; set; }
+    public List<string> MyValueList { get; set; }
+
+    /// <summary>
+    /// Any write error is swallowed, so a failed save is silent and the old file content may
+    /// remain.
+    /// </summary>
+    public void Save(string filename)
+    {
+        try
+        {
+            using (StreamWriter writer = new StreamWriter(filename))
+            {
+                XmlSerializer xmlserializer = new XmlSerializer(typeof(MyInnerSettings));
+                xmlserializer.Serialize(writer, this);
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An unreadable or malformed file yields empty settings, so the next save replaces it.
+    /// </summary>
+    public static MyInnerSettings Read(string filename)
+    {
+        try
+        {
+            using (StreamReader reader = new StreamReader(filename))
+            {
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(MyInnerSettings));
+                return xmlSerializer.Deserialize(reader) as MyInnerSettings;
+            }
+        }
+        catch (Exception)
+        {
+            MyInnerSettings myInnerSettings1 = new MyInnerSettings();
+            myInnerSettings1.MyKeyList = new List<string>();
+            myInnerSettings1.MyValueList = new List<string>();
+            return myInnerSettings1;
+        }
+    }
+}
