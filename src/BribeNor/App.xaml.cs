@@ -58,8 +58,8 @@ namespace BribeNor
             try
             {
                 // Any exception from this call is swallowed so startup continues. Its return value
-                // is not used.
-                global::Windows.ApplicationModel.AppInstance.GetActivatedEventArgs();
+                // is handed on, so files opened from Explorer are queued to open.
+                OnProtocolActivated(global::Windows.ApplicationModel.AppInstance.GetActivatedEventArgs());
             }
             catch (Exception)
             {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using BribeNor.Enums;
 using BribeNor.Helpers;
-using BribeNor.PdfToImage;
 using BribeNor.Services;
 using DevExpress.Mvvm;
 using DevExpress.Pdf;
@@ -107,9 +106,9 @@ namespace BribeNor
         {
             var filesPath = fileHelper.OpenPdfFileWithDialog();
 
-            if (filesPath.isFileFounded)
+            if (filesPath.usedDialog)
             {
-                mainWindowService.OpenTabWithNewFile(filesPath.filesPath);
+                mainWindowService.OpenTabWithNewFile(filesPath.newFilePaths);
             }
 
             CreateMenusRecentFile();
@@ -451,6 +450,13 @@ namespace BribeNor
             mainWindowService.AddTabWithCreatedPdf();
         }
 
+        private void SettingsButtonItem_OnItemClick(object sender, ItemClickEventArgs e)
+        {
+            var settingsWindow = new SettingsWindow();
+            settingsWindow.Owner = this;
+            settingsWindow.ShowDialog();
+        }
+
         /// <summary>
         /// Escape leaves full screen, restoring the border, resizing, the tab headers and the
         /// window state saved in LastWindowState. The viewer panes and the ribbon are restored only
@@ -469,7 +475,7 @@ namespace BribeNor
                 {
                     return;
                 }
-                if (currentTab != null && currentTab.MyTabCurrentView != MyTabCurrentView.Document)
+                if (currentTab != null && currentTab.MyTabCurrentView != MyTabCurrentView.Viewer)
                 {
                     return;
                 }

@@ -5,8 +5,8 @@ namespace BribeNor.Helpers
     /// </summary>
     public interface IFileHelper
     {
-        (bool successOpening, string[] filePaths) OpenPdfFileWithDialog();
-        (bool successOpening, string[] filePaths) OpenFileToImportWithDialog();
+        (bool usedDialog, string[] newFilePaths) OpenPdfFileWithDialog();
+        (bool usedDialog, string[] newFilePaths) OpenFileToImportWithDialog();
 
         string ShowSaveDialogForExport();
         /// <summary>

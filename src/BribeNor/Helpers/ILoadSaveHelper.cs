@@ -8,12 +8,15 @@ namespace BribeNor.Helpers
     /// <summary>
     /// Save operations return the new path and stream. The caller should replace the stream it held
     /// with the returned one.
+    /// Each save returns the success flag, the path now in use and a read-only stream on the saved
+    /// file, which the caller then owns. A cancelled dialog gives (false, "", null).
     /// </summary>
     public interface ILoadSaveHelper
     {
-        (bool operationSuccess, string filePath, FileStream fileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
+        (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
         FileStream GetFileStream(string filePath);
-        (bool operationSuccess, string filePath, FileStream fileStream) SaveToOtherLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
-        (bool operationSuccess, string filePath, FileStream fileStream) SaveNewFileToOtherLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor);
+        (bool success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
+        (bool success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream);
+        (bool Success, string NewFilePath, FileStream NewFileStream) SaveNewFileToOtherLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor);
     }
 }

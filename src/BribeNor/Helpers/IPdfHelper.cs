@@ -11,7 +11,13 @@ namespace BribeNor.Helpers
     public interface IPdfHelper
     {
         void RotatePage(int pageNumber, RotatePage rotatePage);
+
+        /// <summary>
+        /// Page numbers in sourcePageNumberList are moved together; dropPosition says which side of
+        /// destinationPageNumber they land on.
+        /// </summary>
         void MovePages(List<int> sourcePageNumberList, int destinationPageNumber, DropPosition dropPosition);
+
         void DeletePage(int pageNumber);
     }
 }

@@ -9,6 +9,10 @@ namespace BribeNor.Helpers
     {
         void SetRecentDirectoryAndFile(string filePath);
         (bool exist, string recentFolder) GetRecentFolder();
+
+        /// <summary>
+        /// Takes one path out of the recent file list.
+        /// </summary>
         void RemovePathFromRecentFiles(string filePath);
         List<string> GetRecentFileList();
         void ClearRecentFileHistory();

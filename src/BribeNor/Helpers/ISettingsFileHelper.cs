@@ -3,13 +3,16 @@ using System.Collections.Generic;
 namespace BribeNor.Helpers
 {
     public interface ISettingsFileHelper {
-        (bool success, string result) ReadSetting(string key);
+        MyInnerSettings myInnerSettings { get; }
+        (bool Success, string Value) ReadSetting(string key);
 
         void AddUpdateAppSettings(string key, string value);
 
         /// <summary>
         /// Adds or updates several name and value pairs in one call.
         /// </summary>
-        void AddUpdateAppSettings(List<(string name, string value)> valueList);
+        void AddUpdateAppSettings(List<(string Key, string Value)> valueList);
+
+        void SaveUserSettings();
     }
 }

@@ -1,9 +1,7 @@
 using BribeNor.Services;
 using DevExpress.Mvvm.UI;
 using DevExpress.Pdf;
-using DevExpress.XtraRichEdit.Fields;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.PdfViewer;
 using System.Net;
@@ -13,19 +11,6 @@ using System.Windows.Controls;
 
 namespace BribeNor.Helpers
 {
-    /// <summary>
-    /// Each save returns the success flag, the path now in use and a read-only stream on the saved
-    /// file, which the caller then owns. A cancelled dialog gives (false, "", null).
-    /// </summary>
-    public interface ILoadSaveHelper
-    {
-        (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
-        (bool success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
-        (bool success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream);
-        (bool Success, string NewFilePath, FileStream NewFileStream) SaveNewFileToOtherLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor);
-        FileStream GetFileStream(string filePath);
-    }
-
     public class LoadSaveHelper : ILoadSaveHelper
     {
         private BribeNor.Services.IGeneralContainer generalContainer;

@@ -3,14 +3,6 @@ using System.Windows;
 
 namespace BribeNor.Helpers
 {
-    public interface IMessageHelper
-    {
-        void ShowMessage(string message);
-        void ShowMessage(string message, Window messageOwner);
-        MessageBoxResult ShowYesNoMessage(string message);
-        MessageBoxResult ShowYesNoCancelMessage(string message);
-    }
-
     /// <summary>
     /// Every box uses the same title and exclamation icon and passes no default result. The
     /// overloads without an owner pass a null window, so those boxes have no owner.

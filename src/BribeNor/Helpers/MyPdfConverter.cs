@@ -2,18 +2,11 @@ using BribeNor.Enums;
 using DevExpress.Pdf;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraSpreadsheet.Forms;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Printing;
 using System.Drawing;
 using Workbook = DevExpress.Spreadsheet.Workbook;
 
 namespace BribeNor.Helpers;
-
-public interface IMyPdfConverter
-{
-    PdfDocumentProcessor ConvertFromFilesToPdf(string[] filePaths, PdfDocumentProcessor pdfDocumentProcessor, int insertPagePosition = -1);
-}
 
 public class MyPdfConverter : IMyPdfConverter
 {

@@ -4,13 +4,6 @@ using DevExpress.Xpf.PdfViewer;
 
 namespace BribeNor.Helpers;
 
-public interface IMyPdfStreamHelper
-{
-    MemoryStream GetNewMemoryStream(PdfViewerControl pdfViewerControl);
-    PdfDocumentProcessor GetNewPdfDocumentProcessor(MemoryStream memoryStream);
-    void SetPdfViewerControlFromPdfDocumentProcessor(PdfViewerControl pdfViewerControl, PdfDocumentProcessor pdfDocumentProcessor, bool keepPageNumber);
-}
-
 public class MyPdfStreamHelper : IMyPdfStreamHelper
 {
 

@@ -6,15 +6,6 @@ using static System.Runtime.InteropServices.RuntimeInformation;
 
 namespace BribeNor.Helpers;
 
-public interface ISettingsFileHelper
-{
-    MyInnerSettings myInnerSettings { get; }
-    void AddUpdateAppSettings(string key, string value);
-    void AddUpdateAppSettings(List<(string Key, string Value)> valueList);
-    void SaveUserSettings();
-    (bool Success, string Value) ReadSetting(string key);
-}
-
 /// <summary>
 /// Settings are two parallel lists, and a key and its value share an index. Each add or update
 /// rewrites the whole file at once.

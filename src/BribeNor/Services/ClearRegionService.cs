@@ -1,7 +1,6 @@
 using BribeNor.Helpers;
 using DevExpress.Mvvm.UI;
 using DevExpress.Pdf;
-using MyPdfEditor.Others;
 using MyPdfEditor.Views;
 using System;
 

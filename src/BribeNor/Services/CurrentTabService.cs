@@ -3,7 +3,6 @@ using BribeNor.Helpers;
 using BribeNor.Services.Preferences;
 using DevExpress.Mvvm;
 using DevExpress.Pdf;
-using DevExpress.Pdf.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.DocumentViewer;
@@ -13,12 +12,10 @@ using Microsoft.Extensions.DependencyInjection;
 using MyPdfEditor.Views;
 using System;
 using System.Security;
-using IDialogService = DevExpress.Mvvm.IDialogService;
 using System.Windows.Controls;
 using System.Windows;
 using Microsoft.Win32;
 using System.IO;
-using DevExpress.Xpf.Core.Commands;
 using NLog;
 
 namespace BribeNor.Services

@@ -11,7 +11,7 @@ namespace BribeNor.Services
     /// Shared hub that links services to the main window and its view model. Most members assume
     /// SetMainWindowReference and SetMainViewModel have already run.
     /// </summary>
-    public class GeneralContainer : IGeneralContainer
+    public class GeneralContainer : IGeneralContainer2
     {
         private static Logger logger = LogManager.GetCurrentClassLogger();
 
@@ -27,6 +27,15 @@ namespace BribeNor.Services
         public bool FullLicense { get; set; }= true;
         public TrialHelper TrialHelper { get; set; }
         public bool TrialExpired { get; set; } = false;
+        public bool ShowMessageAfterAppCenter { get; set; }
+
+
+        IFileExtensionHelper fileExtensionService;
+        Func<MainWindow> _mainWindowGetter;
+        public void SetMainWindowGetter(Func<MainWindow> mainWindowGetter)
+        {
+            _mainWindowGetter = mainWindowGetter;
+        }
 
         public void SetMainWindowReference(MainWindow mainWindow)
         {
@@ -82,6 +91,23 @@ namespace BribeNor.Services
             return mainWindow;
         }
 
+        public string GetDefaultSaveLocation()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+        }
+
+        public string GetRecentFolderDefaultValue()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+        }
+
+        public IFileExtensionHelper GetFileExtensionService()
+        {
+            // Every call returns a new instance, and the field keeps only the latest one.
+            fileExtensionService = new FileExtensionHelper();
+            return fileExtensionService;
+        }
+
         public void SetMainViewModel(MainViewModel mainViewModel)
         {
             this.mainViewModel = mainViewModel;
@@ -135,8 +161,9 @@ namespace BribeNor.Services
         //close single item
         public void DeleteTabItem(DXTabItem dxTabItem)
         {
-            mainWindow.TabControl.HideTabItem(dxTabItem, true);
-            mainWindowService.DeleteTabFromList(dxTabItem);
+            // A tab whose save prompt was cancelled stays open and in the list.
+            if (mainWindow.TabControl.HideTabItem(dxTabItem, true))
+                mainWindowService.DeleteTabFromList(dxTabItem);
         }
 
         public void SetNoItemsInOrganizeView()

@@ -1,5 +1,4 @@
 using DevExpress.Pdf;
-using DevExpress.Pdf.Annotation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.PdfViewer;
 using MyPdfEditor.Views;

@@ -1,10 +1,15 @@
 using BribeNor.Enums;
 using BribeNor.Helpers;
 using DevExpress.Xpf.Core;
+using System;
 using System.Collections.Generic;
 
 namespace BribeNor.Services
 {
+    /// <summary>
+    /// Shared app state: main window access, default folders, and the licence flags written by
+    /// TrialHelper.
+    /// </summary>
     public interface IGeneralContainer
     {
         /// <summary>
@@ -62,7 +67,22 @@ namespace BribeNor.Services
         string GetAppName();
 
         bool TrialExpired { get; set; }
+        bool ShowMessageAfterAppCenter { get; set; }
+
+        string GetDefaultSaveLocation();
+        string GetRecentFolderDefaultValue();
+
+        IFileExtensionHelper GetFileExtensionService();
 
         void SetMyTabCurrentViewState(MyTabCurrentView myTabCurrentView);
+    }
+
+    /// <summary>
+    /// Lets the setup code supply the main window later, because the window may not exist when this
+    /// container is built.
+    /// </summary>
+    public interface IGeneralContainer2 : IGeneralContainer
+    {
+        void SetMainWindowGetter(Func<MainWindow> mainWindowGetter);
     }
 }

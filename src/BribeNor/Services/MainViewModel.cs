@@ -1,5 +1,4 @@
 using BribeNor.Enums;
-using BribeNor.Contracts;
 using DevExpress.Mvvm;
 using Microsoft.Extensions.DependencyInjection;
 using System.Windows;
@@ -227,8 +226,8 @@ namespace BribeNor.Services
         }
 
         /// <summary>
-        /// Deletes the current tab repeatedly until none is reported; this terminates only if
-        /// DeleteTabItem makes another tab (or none) current, otherwise it loops on the same item.
+        /// Deletes the current tab repeatedly until none is reported; it stops when the same tab stays
+        /// current, because its save prompt was cancelled.
         /// </summary>
         private void CloseAllAction()
         {
@@ -237,7 +236,7 @@ namespace BribeNor.Services
             {
                 tabItem = generalContainer.GetCurrentTabItem();
                 if (tabItem != null) { generalContainer.DeleteTabItem(tabItem); }
-            } while (tabItem != null);
+            } while (tabItem != null && generalContainer.GetCurrentTabItem() != tabItem);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using BribeNor.Helpers;
 using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI;
 using DevExpress.Pdf;
-using DevExpress.Pdf.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using System;

@@ -1,4 +1,3 @@
-using BribeNor.Contracts;
 using DevExpress.Xpf.Core;
 using Microsoft.Extensions.DependencyInjection;
 using System.IO;

@@ -4,9 +4,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using BribeNor.Helpers;
 using DevExpress.Xpf.Grid;
-using BribeNor.Contracts;
 using DevExpress.Mvvm;
 using Microsoft.Extensions.DependencyInjection;
+using MyPdfEditor.Views;
 
 namespace BribeNor.Services
 {

@@ -79,7 +79,7 @@ namespace MyPdfEditor.Views
 
             // The source tab must be showing its card view, because page selection is read from
             // that view.
-            if (selectedOpenedTabInfo.CurrentTabService.MyTabCurrentView == MyTabCurrentView.PdfOrganize)
+            if (selectedOpenedTabInfo.CurrentTabService.MyTabCurrentView != BribeNor.Enums.MyTabCurrentView.Organizer)
             {
                 messageHelper.ShowMessage("You have to select pages in document: " + selectedOpenedTabInfo.CurrentTabService.Header);
 

@@ -4,7 +4,6 @@ using BribeNor.Helpers;
 using BribeNor.Services;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace MyPdfEditor.Views
