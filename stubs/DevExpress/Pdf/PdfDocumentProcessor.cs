@@ -92,14 +92,16 @@ namespace DevExpress.Pdf
             return output.ToArray();
         }
 
-        public string Text => string.Join(Environment.NewLine, Enumerable.Range(1, Document.Pages.Count).Select(GetPageText));
+        /// <summary>The pages' texts, one line a page, read from one build of the whole document.</summary>
+        public string Text => Document.Pages.Count == 0 ? "" : string.Join(Environment.NewLine, PageTexts(Document.Pages));
 
         /// <summary>Words of one page (1-based) separated by spaces.</summary>
-        public string GetPageText(int pageNumber)
+        public string GetPageText(int pageNumber) => PageTexts(new[] { Document.Pages[pageNumber - 1] }).Single();
+
+        private IEnumerable<string> PageTexts(IEnumerable<PdfPage> pages)
         {
-            var bytes = Build(new[] { Document.Pages[pageNumber - 1] }, null, false);
-            using var document = UglyToad.PdfPig.PdfDocument.Open(bytes);
-            return string.Join(" ", document.GetPage(1).GetWords().Select(w => w.Text));
+            using var document = UglyToad.PdfPig.PdfDocument.Open(Build(pages, null, false));
+            return document.GetPages().Select(page => string.Join(" ", page.GetWords().Select(w => w.Text))).ToList();
         }
 
         /// <summary>Subtypes of the annotations on one page (1-based).</summary>
@@ -180,7 +182,6 @@ namespace DevExpress.Pdf
 
         protected override void SetItem(int index, PdfPage item)
         {
-            this[index].Owner = null;
             RemoveAt(index);
             InsertItem(index, item);
         }
