@@ -193,6 +193,10 @@ namespace MyPdfEditor.Views
         private void MyGridControl_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             dragStartPoint = e.GetPosition(MyGridControl);
+            // A plain press on a selected card keeps the other selected cards, so a drag carries them all.
+            var page = GetPageUnder(e.OriginalSource);
+            e.Handled = page != null && MyGridControl.SelectedItems.Contains(page)
+                && (Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) == 0;
         }
 
         private void MyGridControl_PreviewMouseMove(object sender, MouseEventArgs e)

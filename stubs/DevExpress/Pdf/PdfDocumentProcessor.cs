@@ -35,16 +35,9 @@ namespace DevExpress.Pdf
         internal void Load(byte[] bytes, string password)
         {
             if (bytes.Length == 0) { CreateEmptyDocument(); return; }
-            bool passwordRefused = false;
-            SharpDocument source;
-            try
-            {
-                source = PdfReader.Open(new MemoryStream(bytes), password, PdfDocumentOpenMode.Import, args => { passwordRefused = true; args.Abort = true; });
-            }
-            catch (PdfReaderException) when (passwordRefused)
-            {
-                throw new PdfIncorrectPasswordException();
-            }
+            // PDFsharp asks the callback for a missing or wrong password and returns null when it aborts.
+            var source = PdfReader.Open(new MemoryStream(bytes), password, PdfDocumentOpenMode.Import, args => args.Abort = true)
+                ?? throw new PdfIncorrectPasswordException();
             var document = new PdfDocument
             {
                 Title = source.Info.Title, Author = source.Info.Author, Subject = source.Info.Subject,
