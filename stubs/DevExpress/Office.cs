@@ -153,12 +153,14 @@ namespace DevExpress.XtraRichEdit
 
 namespace DevExpress.Spreadsheet
 {
-    public class Workbook
+    public class Workbook : IDisposable
     {
         private string loadedPath;
 
         public void LoadDocument(string path) => loadedPath = path;
 
         public void ExportToPdf(Stream stream) => Office.Internal.LibreOffice.ConvertToPdf(loadedPath, stream);
+
+        public void Dispose() { }
     }
 }

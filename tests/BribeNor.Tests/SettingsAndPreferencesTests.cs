@@ -28,7 +28,7 @@ namespace BribeNor.Tests
         }
 
         [Fact]
-        public void RecentFilesAreNewestFirstWithoutDuplicatesAtMostTwentyAndPdfOnly()
+        public void RecentFilesAreNewestFirstWithoutDuplicatesAtMostTwentyAndPdfOnlyInAnyCase()
         {
             var recent = new RecentFolderFilesHelper(new SettingsFileHelper());
             for (int i = 1; i <= 22; i++)
@@ -41,13 +41,13 @@ namespace BribeNor.Tests
 
             var list = new RecentFolderFilesHelper(new SettingsFileHelper()).GetRecentFileList();
             Assert.Equal(20, list.Count);
-            Assert.Equal(new[] { "/docs/f5.pdf", "/docs/f22.pdf", "/docs/f21.pdf" }, list.Take(3));
+            Assert.Equal(new[] { "/docs/UPPER.PDF", "/docs/f5.pdf", "/docs/f22.pdf" }, list.Take(3));
             Assert.Single(list, "/docs/f5.pdf");
             Assert.DoesNotContain("/docs/f2.pdf", list);
             Assert.Equal((true, "/docs"), recent.GetRecentFolder());
 
             recent.RemovePathFromRecentFiles("/docs/f22.pdf");
-            Assert.Equal(new[] { "/docs/f5.pdf", "/docs/f21.pdf" }, recent.GetRecentFileList().Take(2));
+            Assert.Equal(new[] { "/docs/UPPER.PDF", "/docs/f5.pdf", "/docs/f21.pdf" }, recent.GetRecentFileList().Take(3));
 
             recent.ClearRecentFileHistory();
             Assert.Empty(recent.GetRecentFileList());

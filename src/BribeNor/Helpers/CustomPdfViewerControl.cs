@@ -51,7 +51,7 @@ namespace BribeNor.Helpers
 
             // A handler of this event can supply the password. In that case no dialog is shown and
             // PasswordApplied is not raised.
-            GetDocumentPasswordEventArgs args = new GetDocumentPasswordEventArgs(path, 3);
+            GetDocumentPasswordEventArgs args = new GetDocumentPasswordEventArgs(path, tryNumber);
             base.RaiseEvent(args);
             if (args.Handled)
                 return args.Password;

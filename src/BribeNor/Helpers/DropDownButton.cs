@@ -41,9 +41,12 @@ namespace BribeNor.Helpers
 
         private static void OnMenuChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Gives a newly set menu the current DataContext.
+            // Gives a newly set menu the current DataContext; a cleared menu needs nothing.
             DropDownButton b = (DropDownButton)d;
-            ((ContextMenu)e.NewValue).DataContext = b.DataContext;
+            if (e.NewValue != null)
+            {
+                ((ContextMenu)e.NewValue).DataContext = b.DataContext;
+            }
         }
 
         /// <summary>

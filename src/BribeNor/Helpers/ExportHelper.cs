@@ -125,7 +125,7 @@ namespace BribeNor.Helpers
             // Passed to CreateBitmap as the bitmap size argument. The same value is used for TIFF
             // export.
             int isolationNumber = 1000;
-            Image image = pdfDocumentProcessor.CreateBitmap(pageNumber, isolationNumber);
+            using Image image = pdfDocumentProcessor.CreateBitmap(pageNumber, isolationNumber);
             image.Save(filePath);
         }
 

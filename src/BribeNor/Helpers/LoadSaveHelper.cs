@@ -48,6 +48,7 @@ namespace BribeNor.Helpers
             var currentVerticalOffset = scrollViewer.HorizontalOffset;
 
             bool isSuccess = false;
+            MemoryStream documentStream = null;
             SplashScreenManager.CloseAll();
 
             if (BribeNor.Helpers.LoadSaveHelper.IsFileReadOnly(filePath))
@@ -64,7 +65,20 @@ namespace BribeNor.Helpers
                 {
                     // The document is copied into the processor before the viewer's file is closed
                     // and overwritten.
-                    pdfDocumentProcessor.LoadDocument(pdfStreamHelper.GetNewMemoryStream(pdfViewerControl));
+                    documentStream = pdfStreamHelper.GetNewMemoryStream(pdfViewerControl);
+                    pdfDocumentProcessor.LoadDocument(documentStream);
+
+                    // Asked before the viewer's source is cleared, so a cancelled dialog leaves the
+                    // document shown.
+                    if (String.IsNullOrEmpty(filePath))
+                    {
+                        filePath = fileHelper.ShowSaveAsDialog();
+                        if (String.IsNullOrEmpty(filePath)) 
+                        { 
+                            return (false, "", null); 
+                        }
+                        currentTabService.SetFilePath(filePath);
+                    }
 
                     savedpagenumber = pdfViewerControl.CurrentPageNumber;
                     pdfViewerControl.DocumentSource = null;
@@ -75,16 +89,6 @@ namespace BribeNor.Helpers
                         fileStream.Dispose();
                     }
                     fileStream = null;
-
-                    if (String.IsNullOrEmpty(filePath))
-                    {
-                        filePath = fileHelper.ShowSaveAsDialog();
-                        if (String.IsNullOrEmpty(filePath)) 
-                        { 
-                            return (false, "", null); 
-                        }
-                        currentTabService.SetFilePath(filePath);
-                    }
                     SaveDocumentWithPropertiesPasswordForPdfProcessor(pdfDocumentProcessor, filePath, currentTabService);
                 }
                 // Reopened once the processor is disposed. This stream becomes the viewer's source
@@ -107,10 +111,15 @@ namespace BribeNor.Helpers
             }
             catch (Exception ex)
             {
-                // An error after the old stream was disposed leaves the viewer without a source
-                // and returns a null stream.
+                // An error after the old stream was disposed returns a null stream. The viewer
+                // shows again the copy taken before the save, so the unsaved changes are kept.
                 SplashScreenManager.CloseAll();
                 messageHelper.ShowMessage(ex.Message);
+                if (pdfViewerControl.DocumentSource == null && documentStream != null)
+                {
+                    pdfViewerControl.DocumentSource = documentStream;
+                    pdfViewerControl.CurrentPageNumber = savedpagenumber;
+                }
                 isSuccess = false;
             }
 
@@ -127,8 +136,10 @@ namespace BribeNor.Helpers
         }
 
         /// <summary>
-        /// Null is passed as the stream so the inner save leaves the current one open. The current
-        /// stream is disposed only after success. The chosen path is returned even on failure.
+        /// Null is passed as the stream so the inner save leaves the current one open, unless the
+        /// chosen path is the current file, whose stream must be closed before it is overwritten.
+        /// The current stream is disposed only after success. The chosen path is returned even on
+        /// failure.
         /// </summary>
         public (bool success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
         {
@@ -142,7 +153,8 @@ namespace BribeNor.Helpers
             {
                 return (false, "", null);
             }
-            var result = SaveToTheSameLocation(currentTabService, pdfViewerControl, newFilePath, null);
+            var result = SaveToTheSameLocation(currentTabService, pdfViewerControl, newFilePath,
+                String.Equals(newFilePath, filePath, StringComparison.OrdinalIgnoreCase) ? fileStream : null);
             if (result.Item1 && fileStream != null)
             {
                 fileStream.Dispose();
@@ -175,6 +187,7 @@ namespace BribeNor.Helpers
                     filePath = fileHelper.ShowSaveAsDialog();
                     if (String.IsNullOrEmpty(filePath))
                     {
+                        SplashScreenManager.CloseAll();
                         return (false, "", null);
                     }
                 }

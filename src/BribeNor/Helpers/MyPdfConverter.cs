@@ -36,39 +36,50 @@ public class MyPdfConverter : IMyPdfConverter
 
 
         PdfDocumentProcessor newPdfDocumentProcessor = null;
-        foreach (var filePath in filePaths)
+        try
         {
+            foreach (var filePath in filePaths)
+            {
 
-            // If the first file fails to convert this stays null, and the next file is tried as
-            // the base.
-            if (pdfDocumentProcessor == null)
-            {
-                pdfDocumentProcessor = ConvertFromFileToPdf(filePath);
-            }
-            else
-            {
-                newPdfDocumentProcessor = ConvertFromFileToPdf(filePath);
-                if (pdfDocumentProcessor != null && newPdfDocumentProcessor != null)
+                // If the first file fails to convert this stays null, and the next file is tried as
+                // the base.
+                if (pdfDocumentProcessor == null)
                 {
-                    foreach (PdfPage newPdfPage in newPdfDocumentProcessor.Document.Pages)
+                    pdfDocumentProcessor = ConvertFromFileToPdf(filePath);
+                }
+                else
+                {
+                    newPdfDocumentProcessor = ConvertFromFileToPdf(filePath);
+                    if (pdfDocumentProcessor != null && newPdfDocumentProcessor != null)
                     {
-                        if (insertPagePosition < 0)
+                        foreach (PdfPage newPdfPage in newPdfDocumentProcessor.Document.Pages)
                         {
-                            pdfDocumentProcessor.Document.Pages.Add(newPdfPage);
-                        }
-                        else
-                        {
-                            pdfDocumentProcessor.Document.Pages.Insert(insertPagePosition, newPdfPage);
-                            insertPagePosition++;
+                            if (insertPagePosition < 0)
+                            {
+                                pdfDocumentProcessor.Document.Pages.Add(newPdfPage);
+                            }
+                            else
+                            {
+                                pdfDocumentProcessor.Document.Pages.Insert(insertPagePosition, newPdfPage);
+                                insertPagePosition++;
+                            }
                         }
                     }
+                    // Each temporary processor is disposed once its pages have been taken over.
+                    if (newPdfDocumentProcessor != null) { newPdfDocumentProcessor.Dispose(); }
                 }
-                // Each temporary processor is disposed once its pages have been taken over.
-                if (newPdfDocumentProcessor != null) { newPdfDocumentProcessor.Dispose(); }
             }
         }
-
-        SplashScreenManager.CloseAll();
+        catch
+        {
+            // A file that fails to load ends the conversion, and the document built so far is released.
+            pdfDocumentProcessor?.Dispose();
+            throw;
+        }
+        finally
+        {
+            SplashScreenManager.CloseAll();
+        }
         return pdfDocumentProcessor;
     }
 
@@ -112,7 +123,7 @@ public class MyPdfConverter : IMyPdfConverter
     public PdfDocumentProcessor ConvertFromDocumentToPdf(string pathToDocument)
     {
         // Each converter returns a new processor that the caller must dispose.
-        RichEditDocumentServer server1 = new RichEditDocumentServer();
+        using RichEditDocumentServer server1 = new RichEditDocumentServer();
         server1.LoadDocument(pathToDocument);
         MemoryStream ms = new MemoryStream();
         server1.ExportToPdf(ms);
@@ -123,7 +134,7 @@ public class MyPdfConverter : IMyPdfConverter
 
     public PdfDocumentProcessor ConvertFromImageToPdf(string pathToDocument)
     {
-        var image = Image.FromFile(pathToDocument);
+        using var image = Image.FromFile(pathToDocument);
         var server = new DevExpress.XtraRichEdit.RichEditDocumentServer();
         Section section = server.Document.Sections[0];
         // A4 with zero margins, so the image can take the whole page.
@@ -152,7 +163,7 @@ public class MyPdfConverter : IMyPdfConverter
 
     public PdfDocumentProcessor ConvertFromExcelToPdf(string pathToDocument)
     {
-        Workbook workbook = new Workbook();
+        using Workbook workbook = new Workbook();
         workbook.LoadDocument(pathToDocument);
         MemoryStream ms = new MemoryStream();
         workbook.ExportToPdf(ms);

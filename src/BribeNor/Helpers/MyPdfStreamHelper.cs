@@ -38,9 +38,9 @@ public class MyPdfStreamHelper : IMyPdfStreamHelper
         }
         pdfViewerControl.DocumentSource = ms;
 
-        // The old page is restored only while it is below the new page count. Otherwise the
-        // control keeps the page it chose.
-        if (keepPageNumber && currentPageNumber < pdfViewerControl.PageCount)
+        // The old (1-based) page is restored only while the new document still has it. Otherwise
+        // the control keeps the page it chose.
+        if (keepPageNumber && currentPageNumber <= pdfViewerControl.PageCount)
         {
             pdfViewerControl.CurrentPageNumber = currentPageNumber;
         }

@@ -24,9 +24,8 @@ namespace BribeNor.Helpers
             if (string.IsNullOrWhiteSpace(filePath))
                 return;
 
-            // The extension test is case-sensitive, so ".PDF" files are left out of the history
-            // entirely.
-            if (System.IO.Path.GetExtension(filePath) != ".pdf")
+            // Only PDF files go into the history; the extension test ignores case, as Windows does.
+            if (!string.Equals(System.IO.Path.GetExtension(filePath), ".pdf", StringComparison.OrdinalIgnoreCase))
                 return;
 
             // Files under AppData, such as temporary copies, still go into the file list but do
@@ -119,7 +118,7 @@ namespace BribeNor.Helpers
                 rawList.Add(settingsFileHelper.ReadSetting($"recentFile{i}"));
             }
 
-            List<string> resultList = rawList.Where(t => t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && Path.GetExtension(t.recentFile) == ".pdf").Select(t => t.recentFile).ToList();
+            List<string> resultList = rawList.Where(t => t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && string.Equals(Path.GetExtension(t.recentFile), ".pdf", StringComparison.OrdinalIgnoreCase)).Select(t => t.recentFile).ToList();
 
             return resultList;
         }

@@ -255,6 +255,12 @@ namespace BribeNor.Services
             }
             else
             {
+                // A file opened straight into the organizer is loaded into the viewer first, since
+                // the organizer copies its pages from there.
+                if (!string.IsNullOrWhiteSpace(filePath))
+                {
+                    ShowPdfViewer(filePath);
+                }
                 ShowOrganizeView();
             }
 
