@@ -30,9 +30,9 @@ namespace BribeNor.Services
         public DelegateCommand ClearRegionCommand { get; private set; }
         public DelegateCommand ChangeFilePropertiesCommand { get; private set; }
         public DelegateCommand ProtectFileCommand { get; private set; }
-        public DelegateCommand ExpertToTextCommand { get; private set; }
-        public DelegateCommand ExpertToPngCommand { get; private set; }
-        public DelegateCommand ExpertToTiffCommand { get; private set; }
+        public DelegateCommand ExportToTextCommand { get; private set; }
+        public DelegateCommand ExportToPngCommand { get; private set; }
+        public DelegateCommand ExportToTiffCommand { get; private set; }
         public DelegateCommand ShowOrganizeCommand { get; private set; }
         public DelegateCommand ShowFullScreenCommand { get; private set; }
 
@@ -57,9 +57,9 @@ namespace BribeNor.Services
             ChangeFilePropertiesCommand = new DelegateCommand(ChangeFileProperties, CanClose);
             ClearRegionCommand = new DelegateCommand(ClearRegion, CanClose);
             ProtectFileCommand = new DelegateCommand(ProtectFile, CanClose);
-            ExpertToTextCommand = new DelegateCommand(ExportToText, CanClose);
-            ExpertToPngCommand = new DelegateCommand(ExportToPng, CanClose);
-            ExpertToTiffCommand = new DelegateCommand(ExportToTiff, CanClose);
+            ExportToTextCommand = new DelegateCommand(ExportToText, CanClose);
+            ExportToPngCommand = new DelegateCommand(ExportToPng, CanClose);
+            ExportToTiffCommand = new DelegateCommand(ExportToTiff, CanClose);
             // Organize and full screen share one flag, which is true only while a document is open
             // and the tab shows the viewer.
             ShowOrganizeCommand = new DelegateCommand(ShowOrganize, CanShowOrganize);
@@ -291,11 +291,11 @@ namespace BribeNor.Services
             {
                 if (currentTabService.MyTabCurrentView == MyTabCurrentView.Viewer)
                 {
-                    currentTabService.MyTabViewViewerViewModel.ExpertToTextCommand.Execute(null);
+                    currentTabService.MyTabViewViewerViewModel.ExportToTextCommand.Execute(null);
                 }
                 else
                 {
-                    currentTabService.MyTabViewOrganizeViewModel.ExpertToTextCommand.Execute(null);
+                    currentTabService.MyTabViewOrganizeViewModel.ExportToTextCommand.Execute(null);
                 }
             }
         }
@@ -307,11 +307,11 @@ namespace BribeNor.Services
             {
                 if (currentTabService.MyTabCurrentView == MyTabCurrentView.Viewer)
                 {
-                    currentTabService.MyTabViewViewerViewModel.ExpertToPngCommand.Execute(null);
+                    currentTabService.MyTabViewViewerViewModel.ExportToPngCommand.Execute(null);
                 }
                 else
                 {
-                    currentTabService.MyTabViewOrganizeViewModel.ExpertToPngCommand.Execute(null);
+                    currentTabService.MyTabViewOrganizeViewModel.ExportToPngCommand.Execute(null);
                 }
             }
         }
@@ -323,11 +323,11 @@ namespace BribeNor.Services
             {
                 if (currentTabService.MyTabCurrentView == MyTabCurrentView.Viewer)
                 {
-                    currentTabService.MyTabViewViewerViewModel.ExpertToTiffCommand.Execute(null);
+                    currentTabService.MyTabViewViewerViewModel.ExportToTiffCommand.Execute(null);
                 }
                 else
                 {
-                    currentTabService.MyTabViewOrganizeViewModel.ExpertToTiffCommand.Execute(null);
+                    currentTabService.MyTabViewOrganizeViewModel.ExportToTiffCommand.Execute(null);
                 }
             }
         }

@@ -20,9 +20,9 @@ namespace BribeNor.Services
         public DelegateCommand SaveAsCommand { get; private set; }
         public DelegateCommand CopyToClipboardCommand { get; private set; }
         public DelegateCommand<int> PasteFromClipboardCommand { get; private set; }
-        public DelegateCommand ExpertToTextCommand { get; private set; }
-        public DelegateCommand ExpertToPngCommand { get; private set; }
-        public DelegateCommand ExpertToTiffCommand { get; private set; }
+        public DelegateCommand ExportToTextCommand { get; private set; }
+        public DelegateCommand ExportToPngCommand { get; private set; }
+        public DelegateCommand ExportToTiffCommand { get; private set; }
 
         private IMessageHelper messageHelper;
         private IMyPdfStreamHelper myPdfStreamHelper;
@@ -51,9 +51,9 @@ namespace BribeNor.Services
             SaveAsCommand = new DelegateCommand(SaveAs);
             CopyToClipboardCommand = new DelegateCommand(CopyToClipboard);
             PasteFromClipboardCommand = new DelegateCommand<int>(PasteFromClipboard, CanPasteFromClipboard);
-            ExpertToTextCommand = new DelegateCommand(ExportToText);
-            ExpertToPngCommand = new DelegateCommand(ExportToPng);
-            ExpertToTiffCommand = new DelegateCommand(ExportToTiff);
+            ExportToTextCommand = new DelegateCommand(ExportToText);
+            ExportToPngCommand = new DelegateCommand(ExportToPng);
+            ExportToTiffCommand = new DelegateCommand(ExportToTiff);
             SetClipboardStateAndLabel(clipboardHelper.CommandPasteState, clipboardHelper.CommandPasteLabel);
         }
 

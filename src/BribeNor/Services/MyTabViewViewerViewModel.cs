@@ -19,9 +19,9 @@ namespace BribeNor.Services
         public DelegateCommand PropertiesCommand { get; private set; }
         public DelegateCommand PasswordCommand { get; private set; }
         public DelegateCommand ClearRegionCommand { get; private set; }
-        public DelegateCommand ExpertToTextCommand { get; private set; }
-        public DelegateCommand ExpertToPngCommand { get; private set; }
-        public DelegateCommand ExpertToTiffCommand { get; private set; }
+        public DelegateCommand ExportToTextCommand { get; private set; }
+        public DelegateCommand ExportToPngCommand { get; private set; }
+        public DelegateCommand ExportToTiffCommand { get; private set; }
 
         private CurrentTabService currentTabService;
         private IGeneralContainer generalContainer;
@@ -42,9 +42,9 @@ namespace BribeNor.Services
             PropertiesCommand = new DelegateCommand(ShowProperties);
             PasswordCommand = new DelegateCommand(ChangePassword);
             ClearRegionCommand = new DelegateCommand(StartClearRegion);
-            ExpertToTextCommand = new DelegateCommand(() => Export(ExportType.Text));
-            ExpertToPngCommand = new DelegateCommand(() => Export(ExportType.Png));
-            ExpertToTiffCommand = new DelegateCommand(() => Export(ExportType.Tiff));
+            ExportToTextCommand = new DelegateCommand(() => Export(ExportType.Text));
+            ExportToPngCommand = new DelegateCommand(() => Export(ExportType.Png));
+            ExportToTiffCommand = new DelegateCommand(() => Export(ExportType.Tiff));
         }
 
         public bool ToSave
