@@ -122,10 +122,9 @@ namespace BribeNor.Helpers
 
         private void SavePngToFile(PdfDocumentProcessor pdfDocumentProcessor, int pageNumber, string filePath)
         {
-            // Passed to CreateBitmap as the bitmap size argument. The same value is used for TIFF
-            // export.
-            int isolationNumber = 1000;
-            using Image image = pdfDocumentProcessor.CreateBitmap(pageNumber, isolationNumber);
+            // The longer side of the bitmap in pixels. The same value is used for TIFF export.
+            int largestEdgeLength = 1000;
+            using Image image = pdfDocumentProcessor.CreateBitmap(pageNumber, largestEdgeLength);
             image.Save(filePath);
         }
 
@@ -148,15 +147,15 @@ namespace BribeNor.Helpers
                     minDelay: 700);
             }
 
-            int isolationNumber = 1000;
+            int largestEdgeLength = 1000;
 
             if (pageNumbers == null)
             {
-                pdfDocumentProcessor.CreateTiff(filePath, isolationNumber);
+                pdfDocumentProcessor.CreateTiff(filePath, largestEdgeLength);
             }
             else
             {
-                pdfDocumentProcessor.CreateTiff(filePath, isolationNumber, pageNumbers);
+                pdfDocumentProcessor.CreateTiff(filePath, largestEdgeLength, pageNumbers);
             }
 
             SplashScreenManager.CloseAll();
@@ -198,7 +197,7 @@ namespace BribeNor.Helpers
             int numDigits = (int)Math.Floor(Math.Log10(numberOfNewFiles) + 1);
             string newFilePath = "";
             string newNumber = "";
-            bool success=false;
+            bool stopSplitting = false;
 
             // One helper processor is reused for every part and disposed after the loop.
             helpPdfDocumentProcessor = new PdfDocumentProcessor();
@@ -208,11 +207,11 @@ namespace BribeNor.Helpers
                 newNumber = i.ToString().PadLeft(numDigits, '0');
                 newFilePath = $"{dirPath}{Path.DirectorySeparatorChar}{onlyFileName}Part_{newNumber}.pdf";
 
-                success = SavePartPdfToFile(pdfDocumentProcessor, newFilePath, i, byPages);
+                stopSplitting = SavePartPdfToFile(pdfDocumentProcessor, newFilePath, i, byPages);
 
                 // A true result stops the whole split: the user cancelled at an overwrite prompt
                 // or a save failed. Answering No skips only that part.
-                if (success)
+                if (stopSplitting)
                 {
                     break;
                 }
@@ -227,7 +226,7 @@ namespace BribeNor.Helpers
         /// </summary>
         private bool SavePartPdfToFile(PdfDocumentProcessor pdfDocumentProcessor, string filePath, int newFileNumber, int byPages)
         {
-            bool success = false;
+            bool stopSplitting = false;
 
             if (File.Exists(filePath))
             {
@@ -278,10 +277,10 @@ namespace BribeNor.Helpers
             {
                 // Save errors are shown to the user and end the split instead of propagating.
                 messageHelper.ShowMessage(ex.Message);
-                success = true;
+                stopSplitting = true;
             }
 
-            return success;
+            return stopSplitting;
         }
 
         /// <summary>

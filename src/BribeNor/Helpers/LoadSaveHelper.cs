@@ -36,16 +36,14 @@ namespace BribeNor.Helpers
         /// </summary>
         public (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
         {
-            int savedpagenumber = 0;
+            int savedPageNumber = 0;
             var savedPageLayout = pdfViewerControl.PageLayout;
             var savedZoomMode = pdfViewerControl.ZoomMode;
-            var savedZoomfactor = pdfViewerControl.ZoomFactor;
+            var savedZoomFactor = pdfViewerControl.ZoomFactor;
 
             var scrollViewer = pdfViewerControl.GetVisualChildren().OfType<DXScrollViewer>().FirstOrDefault(x => x.Name == "PART_ScrollViewer");
-            // Despite its name this holds the vertical offset. It goes to ScrollToVerticalOffset
-            // below, and the next line holds the horizontal one.
-            var currentHorizontalOffset = scrollViewer.VerticalOffset;
-            var currentVerticalOffset = scrollViewer.HorizontalOffset;
+            var currentVerticalOffset = scrollViewer.VerticalOffset;
+            var currentHorizontalOffset = scrollViewer.HorizontalOffset;
 
             bool isSuccess = false;
             MemoryStream documentStream = null;
@@ -80,7 +78,7 @@ namespace BribeNor.Helpers
                         currentTabService.SetFilePath(filePath);
                     }
 
-                    savedpagenumber = pdfViewerControl.CurrentPageNumber;
+                    savedPageNumber = pdfViewerControl.CurrentPageNumber;
                     pdfViewerControl.DocumentSource = null;
                     if (fileStream != null)
                     {
@@ -95,16 +93,16 @@ namespace BribeNor.Helpers
                 // and is returned.
                 fileStream = GetFileStream(filePath);
                 pdfViewerControl.DocumentSource = fileStream;
-                pdfViewerControl.CurrentPageNumber = savedpagenumber;
+                pdfViewerControl.CurrentPageNumber = savedPageNumber;
                 pdfViewerControl.PageLayout = savedPageLayout;
                 pdfViewerControl.ZoomMode = savedZoomMode;
-                pdfViewerControl.ZoomFactor = savedZoomfactor;
+                pdfViewerControl.ZoomFactor = savedZoomFactor;
                 // Scrolling is queued at Background priority so it runs after the layout work
                 // started by the reload.
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() => {
-                        pdfViewerControl.ScrollToVerticalOffset(currentHorizontalOffset);
-                        pdfViewerControl.ScrollToHorizontalOffset(currentVerticalOffset);
+                        pdfViewerControl.ScrollToVerticalOffset(currentVerticalOffset);
+                        pdfViewerControl.ScrollToHorizontalOffset(currentHorizontalOffset);
                     }),
                     System.Windows.Threading.DispatcherPriority.Background);
                 isSuccess = true;
@@ -118,7 +116,7 @@ namespace BribeNor.Helpers
                 if (pdfViewerControl.DocumentSource == null && documentStream != null)
                 {
                     pdfViewerControl.DocumentSource = documentStream;
-                    pdfViewerControl.CurrentPageNumber = savedpagenumber;
+                    pdfViewerControl.CurrentPageNumber = savedPageNumber;
                 }
                 isSuccess = false;
             }
