@@ -54,7 +54,7 @@ namespace BribeNor
             ConfigureNLog();
             // The provider is built in the constructor, before OnStartup and before the StartupUri
             // window is created, so windows can resolve services from their constructors.
-            DependencyContainer = PrepareUnityContainer();
+            DependencyContainer = PrepareDependencyContainer();
             try
             {
                 // Any exception from this call is swallowed so startup continues. Its return value
@@ -107,7 +107,7 @@ namespace BribeNor
             LogManager.Configuration = config;
         }
 
-        public static IServiceProvider PrepareUnityContainer()
+        public static IServiceProvider PrepareDependencyContainer()
         {
             var container = new ServiceCollection();
 

@@ -24,7 +24,7 @@ namespace BribeNor.Tests
             Assert.Equal((false, ""), reread.ReadSetting("A"));
 
             File.WriteAllText(Path.Combine(files.Folder, SettingsFileHelper.UserSettingsFilename), "<not settings");
-            Assert.Empty(new SettingsFileHelper().myInnerSettings.MyKeyList);
+            Assert.Empty(new SettingsFileHelper().MyInnerSettings.MyKeyList);
         }
 
         [Fact]

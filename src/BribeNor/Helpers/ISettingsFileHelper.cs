@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace BribeNor.Helpers
 {
     public interface ISettingsFileHelper {
-        MyInnerSettings myInnerSettings { get; }
+        MyInnerSettings MyInnerSettings { get; }
         (bool Success, string Value) ReadSetting(string key);
 
         void AddUpdateAppSettings(string key, string value);

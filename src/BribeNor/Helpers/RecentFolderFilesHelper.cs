@@ -60,16 +60,16 @@ namespace BribeNor.Helpers
             if (recentFileList[0].exist && recentFileList[0].recentFile == filePath)
                 return;
 
-            List<string> recentFileList2 = recentFileList.Where(t =>  t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && t.recentFile != filePath).Select(t => t.recentFile).ToList();
-            recentFileList2.Insert(0, filePath);
+            List<string> newRecentFileList = recentFileList.Where(t =>  t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && t.recentFile != filePath).Select(t => t.recentFile).ToList();
+            newRecentFileList.Insert(0, filePath);
 
             List<(string key, string recentFile)> replaceRecentFileList = new List<(string key, string recentFile)>();
 
             string value = "";
             for (int i = 1; i <= 20; i++)
             {
-                if (recentFileList2.Count >= i)
-                    value = recentFileList2[i - 1];
+                if (newRecentFileList.Count >= i)
+                    value = newRecentFileList[i - 1];
                 else
                     value = "";
 
@@ -87,15 +87,15 @@ namespace BribeNor.Helpers
                 recentFileList.Add(settingsFileHelper.ReadSetting($"recentFile{i}"));
             }
 
-            List<string> recentFileList2 = recentFileList.Where(t => t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && t.recentFile != filePath).Select(t => t.recentFile).ToList();
+            List<string> newRecentFileList = recentFileList.Where(t => t.exist && !string.IsNullOrWhiteSpace(t.recentFile) && t.recentFile != filePath).Select(t => t.recentFile).ToList();
 
             List<(string key, string recentFile)> replaceRecentFileList = new List<(string key, string recentFile)>();
 
             string value = "";
             for (int i = 1; i <= 20; i++)
             {
-                if (recentFileList2.Count >= i)
-                    value = recentFileList2[i - 1];
+                if (newRecentFileList.Count >= i)
+                    value = newRecentFileList[i - 1];
                 else
                     value = "";
 

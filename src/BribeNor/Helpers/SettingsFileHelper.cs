@@ -23,22 +23,22 @@ public class SettingsFileHelper : ISettingsFileHelper
 
         if (File.Exists(userSettingsPath))
         {
-            myInnerSettings = MyInnerSettings.Read(userSettingsPath);
+            MyInnerSettings = MyInnerSettings.Read(userSettingsPath);
         }
         // Covers a missing file and a file that deserialises to something other than
         // MyInnerSettings.
-        if (myInnerSettings == null)
+        if (MyInnerSettings == null)
         {
-            myInnerSettings = new MyInnerSettings();
-            myInnerSettings.MyKeyList = new List<string>();
-            myInnerSettings.MyValueList = new List<string>();
+            MyInnerSettings = new MyInnerSettings();
+            MyInnerSettings.MyKeyList = new List<string>();
+            MyInnerSettings.MyValueList = new List<string>();
         }
     }
 
-    public MyInnerSettings myInnerSettings { get; private set; }
+    public MyInnerSettings MyInnerSettings { get; private set; }
     public void SaveUserSettings()
     {
-        myInnerSettings.Save(userSettingsPath);
+        MyInnerSettings.Save(userSettingsPath);
     }
 
     public (bool Success, string Value) ReadSetting(string key)
@@ -46,10 +46,10 @@ public class SettingsFileHelper : ISettingsFileHelper
         (bool success, string Value) result = (false, "");
         // Lookup uses the list's default string equality, so keys are case-sensitive. A missing
         // key gives (false, "").
-        var keyIndex = myInnerSettings.MyKeyList.IndexOf(key);
+        var keyIndex = MyInnerSettings.MyKeyList.IndexOf(key);
         if (keyIndex > -1)
         {
-            return (true, myInnerSettings.MyValueList[keyIndex]);
+            return (true, MyInnerSettings.MyValueList[keyIndex]);
         }
 
         return result;
@@ -57,15 +57,15 @@ public class SettingsFileHelper : ISettingsFileHelper
 
     public void AddUpdateAppSettings(string key, string value)
     {
-        var keyIndex = myInnerSettings.MyKeyList.IndexOf(key);
+        var keyIndex = MyInnerSettings.MyKeyList.IndexOf(key);
         if (keyIndex == -1)
         {
-            myInnerSettings.MyKeyList.Add(key);
-            myInnerSettings.MyValueList.Add(value);
+            MyInnerSettings.MyKeyList.Add(key);
+            MyInnerSettings.MyValueList.Add(value);
         }
         else
         {
-            myInnerSettings.MyValueList[keyIndex] = value;
+            MyInnerSettings.MyValueList[keyIndex] = value;
         }
 
         SaveUserSettings();
@@ -80,15 +80,15 @@ public class SettingsFileHelper : ISettingsFileHelper
         foreach (var value in valueList)
         {
 
-            var keyIndex = myInnerSettings.MyKeyList.IndexOf(value.Key);
+            var keyIndex = MyInnerSettings.MyKeyList.IndexOf(value.Key);
             if (keyIndex == -1)
             {
-                myInnerSettings.MyKeyList.Add(value.Key);
-                myInnerSettings.MyValueList.Add(value.Value);
+                MyInnerSettings.MyKeyList.Add(value.Key);
+                MyInnerSettings.MyValueList.Add(value.Value);
             }
             else
             {
-                myInnerSettings.MyValueList[keyIndex] = value.Value;
+                MyInnerSettings.MyValueList[keyIndex] = value.Value;
             }
         }
         SaveUserSettings();
@@ -134,10 +134,10 @@ public class MyInnerSettings
         }
         catch (Exception)
         {
-            MyInnerSettings myInnerSettings1 = new MyInnerSettings();
-            myInnerSettings1.MyKeyList = new List<string>();
-            myInnerSettings1.MyValueList = new List<string>();
-            return myInnerSettings1;
+            MyInnerSettings emptySettings = new MyInnerSettings();
+            emptySettings.MyKeyList = new List<string>();
+            emptySettings.MyValueList = new List<string>();
+            return emptySettings;
         }
     }
 }

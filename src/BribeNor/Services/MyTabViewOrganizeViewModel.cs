@@ -106,21 +106,21 @@ namespace BribeNor.Services
             get { return GetValue<string>(); }
             set { SetValue(value); }
         }
-        public int PageNumberDirtyHack { get; set; }
+        public int ContextMenuPageNumber { get; set; }
 
         public bool CanPasteFromClipboard(int param)
         {
             return canPasteFromClipboard;
         }
         /// <summary>
-        /// A parameter of 0 means "use the page under the context menu": PageNumberDirtyHack minus
+        /// A parameter of 0 means "use the page under the context menu": ContextMenuPageNumber minus
         /// one, so a stored value of 0 gives -1, meaning append at the end.
         /// </summary>
         private void PasteFromClipboard(int pageNumber)
         {
             if (pageNumber == 0)
             {
-                pageNumber = PageNumberDirtyHack - 1;
+                pageNumber = ContextMenuPageNumber - 1;
             }
 
             // The page count before pasting gives the number of inserted pages as the difference

@@ -187,7 +187,7 @@ namespace MyPdfEditor.Views
         private void MyGridControl_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             var page = GetPageUnder(e.OriginalSource);
-            CurrentTabService.MyTabViewOrganizeViewModel.PageNumberDirtyHack = page?.PageNumber ?? 0;
+            CurrentTabService.MyTabViewOrganizeViewModel.ContextMenuPageNumber = page?.PageNumber ?? 0;
         }
 
         private void MyGridControl_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

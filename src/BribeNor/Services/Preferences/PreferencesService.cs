@@ -44,27 +44,27 @@ namespace BribeNor.Services.Preferences
         public MyGeneralPreferences GetCurrentPreferences()
         {
             var currentPreferences = ConvertFrom(GetDefaultPdfViewerGeneralPreferences());
-            var userNameTuple = settingsFileHelper.ReadSetting("UserName");
-            if (userNameTuple.Item1)
+            var setting = settingsFileHelper.ReadSetting("UserName");
+            if (setting.Success)
             {
                 try
                 {
-                    currentPreferences.UserName = userNameTuple.Item2;
+                    currentPreferences.UserName = setting.Value;
                     // These local defaults equal what converting the viewer defaults produces. A
                     // setting that is missing therefore keeps the default value.
                     MyPageLayout myPageLayout = MyPageLayout.EnableScrolling;
                     MyZoomMode myZoomMode = MyZoomMode.FitWidth;
-                    userNameTuple = settingsFileHelper.ReadSetting("PageLayout");
-                    if (userNameTuple.Item1)
+                    setting = settingsFileHelper.ReadSetting("PageLayout");
+                    if (setting.Success)
                     {
                         // Parsing ignores case. A value that is not a member name throws, and the
                         // catch below swallows the error.
-                        myPageLayout = (MyPageLayout)Enum.Parse(typeof(MyPageLayout), userNameTuple.Item2, true);
+                        myPageLayout = (MyPageLayout)Enum.Parse(typeof(MyPageLayout), setting.Value, true);
                     }
-                    userNameTuple = settingsFileHelper.ReadSetting("ZoomMode");
-                    if (userNameTuple.Item1)
+                    setting = settingsFileHelper.ReadSetting("ZoomMode");
+                    if (setting.Success)
                     {
-                        myZoomMode = (MyZoomMode)Enum.Parse(typeof(MyZoomMode), userNameTuple.Item2, true);
+                        myZoomMode = (MyZoomMode)Enum.Parse(typeof(MyZoomMode), setting.Value, true);
                     }
                     // Both values are assigned only after both parses succeed. A bad ZoomMode
                     // therefore also discards a valid PageLayout, although UserName is already
