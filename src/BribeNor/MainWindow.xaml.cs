@@ -204,9 +204,9 @@ namespace BribeNor
 
             if (openedItem != null)
             {
-                var pdfDocumentaModel = openedItem.CurrentTabService.GetCurrentMyTabView().MyPdfViewerControl.Document as PdfDocumentViewModel;
+                var pdfDocumentViewModel = openedItem.CurrentTabService.GetCurrentMyTabView().MyPdfViewerControl.Document as PdfDocumentViewModel;
                 
-                if (pdfDocumentaModel != null && pdfDocumentaModel.DocumentState.IsDocumentModified)
+                if (pdfDocumentViewModel != null && pdfDocumentViewModel.DocumentState.IsDocumentModified)
                 {
                     openedItem.CurrentTabService.ToSave = true;
                 }
@@ -247,9 +247,9 @@ namespace BribeNor
         {
             foreach (var openedItem in mainWindowService.OpenedTabs)
             {
-                var pdfDocumentaModel = openedItem.CurrentTabService.GetCurrentMyTabView().MyPdfViewerControl.Document as PdfDocumentViewModel;
+                var pdfDocumentViewModel = openedItem.CurrentTabService.GetCurrentMyTabView().MyPdfViewerControl.Document as PdfDocumentViewModel;
                 
-                if (pdfDocumentaModel != null && pdfDocumentaModel.DocumentState.IsDocumentModified)
+                if (pdfDocumentViewModel != null && pdfDocumentViewModel.DocumentState.IsDocumentModified)
                 {
                     openedItem.CurrentTabService.ToSave = true;
                 }

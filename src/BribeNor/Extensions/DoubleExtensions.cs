@@ -3,26 +3,26 @@ using System;
 namespace BribeNor.Extensions
 {
     /// <summary>
-    /// Tolerance comparisons for doubles. The constant names give the decimal places: _3 is 0.001.
+    /// Tolerance comparisons for doubles, to a given number of decimal places.
     /// </summary>
     public static class DoubleExtensions
     {
-        const double _3 = 0.001;
-        const double _4 = 0.0001;
-        const double _5 = 0.00001;
-        const double _6 = 0.000001;
-        const double _7 = 0.0000001;
+        const double ThreeDigitTolerance = 0.001;
+        const double FourDigitTolerance = 0.0001;
+        const double FiveDigitTolerance = 0.00001;
+        const double SixDigitTolerance = 0.000001;
+        const double SevenDigitTolerance = 0.0000001;
 
 
         public static bool Equals3DigitPrecision(this double left, double right)
         {
             // Strict comparison, so a difference of exactly 0.001 counts as not equal.
-            return Math.Abs(left - right) < _3;
+            return Math.Abs(left - right) < ThreeDigitTolerance;
         }
 
         public static bool Equals4DigitPrecision(this double left, double right)
         {
-            return Math.Abs(left - right) < _4;
+            return Math.Abs(left - right) < FourDigitTolerance;
         }
 
     }

@@ -125,12 +125,12 @@ namespace BribeNor.Helpers
             return (isSuccess, filePath, fileStream);
         }
 
-        public static bool IsFileReadOnly(string FileName)
+        public static bool IsFileReadOnly(string fileName)
         {
             // A path that does not exist yet counts as writable.
-            if (!File.Exists(FileName)) return false;
-            var NewFile = new FileInfo(FileName);
-            return NewFile.IsReadOnly;
+            if (!File.Exists(fileName)) return false;
+            var fileInfo = new FileInfo(fileName);
+            return fileInfo.IsReadOnly;
         }
 
         /// <summary>

@@ -58,8 +58,8 @@ namespace BribeNor.Helpers
                 return;
             }
             var currentPoint = e.GetPosition(panel);
-            // OffSet holds the size of the rectangle, measured from Location.
-            selectionAdorner.OffSet = new Point(currentPoint.X - startPoint.X, currentPoint.Y - startPoint.Y);
+            // Offset holds the size of the rectangle, measured from Location.
+            selectionAdorner.Offset = new Point(currentPoint.X - startPoint.X, currentPoint.Y - startPoint.Y);
             selectionAdorner.InvalidateVisual();
         }
 

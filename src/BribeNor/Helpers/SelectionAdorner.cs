@@ -15,7 +15,7 @@ namespace BribeNor.Helpers
         private Point offset;
 
         public Point Location { get { return location; } set { location = value; } }
-        public Point OffSet { get { return offset; } set { offset = value; } }
+        public Point Offset { get { return offset; } set { offset = value; } }
         public SelectionAdorner(DocumentViewerPanel adornedElement) : base(adornedElement)
         {
         }
@@ -23,11 +23,11 @@ namespace BribeNor.Helpers
         {
             var brush = new SolidColorBrush(Colors.Green);
             brush.Opacity = 0.2;
-            var gPen = new Pen(new SolidColorBrush(Colors.Navy), 1.5);
-            // OffSet is used as the rectangle's size measured from Location. Nothing is drawn
+            var pen = new Pen(new SolidColorBrush(Colors.Navy), 1.5);
+            // Offset is used as the rectangle's size measured from Location. Nothing is drawn
             // while both components are zero.
-            if (OffSet.X != 0 | OffSet.Y != 0)
-                drawingContext.DrawRectangle(brush, gPen, new Rect(Location, Point.Subtract(OffSet, new Point())));
+            if (Offset.X != 0 | Offset.Y != 0)
+                drawingContext.DrawRectangle(brush, pen, new Rect(Location, Point.Subtract(Offset, new Point())));
         }
     }
 }

@@ -64,14 +64,14 @@ namespace BribeNor.Services
                 new PdfRectangle(Math.Min(startPoint.X, endPoint.X), Math.Min(startPoint.Y, endPoint.Y),
                                     Math.Max(startPoint.X, endPoint.X), Math.Max(startPoint.Y, endPoint.Y));
 
-            showeClearRegionApplyMessageViewFlyout(startPage, rect);
+            ShowClearRegionApplyMessageViewFlyout(startPage, rect);
 
         }
 
         /// <summary>
         /// Must be called only after SetClearRegionApplyMessageViewReference has been called.
         /// </summary>
-        private void showeClearRegionApplyMessageViewFlyout(int pageNumber, PdfRectangle rect)
+        private void ShowClearRegionApplyMessageViewFlyout(int pageNumber, PdfRectangle rect)
         {
             clearRegionApplyMessageView.Init(generalContainer.GetCurrentTabService().GetPdfViewerControl(), pageNumber, rect, generalContainer.GetMainWindow());
 

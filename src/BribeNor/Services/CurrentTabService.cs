@@ -54,7 +54,7 @@ namespace BribeNor.Services
 
         private MyTabCurrentView myTabCurrentView;
 
-        #region Atributes
+        #region Attributes
 
         private bool toSave;
 

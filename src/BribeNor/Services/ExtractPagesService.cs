@@ -60,17 +60,17 @@ namespace BribeNor.Services
 
 
                 CurrentTabService addedCurrentTabService = mainWindowsService.GetCurrentTabService(addedDxTab);
-                var recievingPdfProcessor = addedCurrentTabService.GetOrganizeViewMainPdfProcessor()!;
+                var receivingPdfProcessor = addedCurrentTabService.GetOrganizeViewMainPdfProcessor()!;
 
                 foreach (int pageNumberToExtract in pageNumberToExtractList)
                 {
                     // Pages are appended in list order, so the new document follows the selection
                     // order, not source order.
                     PdfPage pageToAdd = sourcePdfProcessor.Document.Pages[pageNumberToExtract - 1];
-                    recievingPdfProcessor.Document.Pages.Add(pageToAdd);
+                    receivingPdfProcessor.Document.Pages.Add(pageToAdd);
                 }
 
-                addedCurrentTabService.GetMyOrganizePageView()!.InitWithPdfDocumentProcessor(recievingPdfProcessor, false);
+                addedCurrentTabService.GetMyOrganizePageView()!.InitWithPdfDocumentProcessor(receivingPdfProcessor, false);
                 addedCurrentTabService.ToSave = true;
 
 

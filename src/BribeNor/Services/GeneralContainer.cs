@@ -118,9 +118,9 @@ namespace BribeNor.Services
             mainViewModel.SetToSave(toSave);
         }
 
-        public void SetToSaveAsState(bool CanSaveAs)
+        public void SetToSaveAsState(bool canSaveAs)
         {
-            mainViewModel.SetToSaveAs(CanSaveAs);
+            mainViewModel.SetToSaveAs(canSaveAs);
         }
 
         /// <summary>

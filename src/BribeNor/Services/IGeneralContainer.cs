@@ -42,7 +42,7 @@ namespace BribeNor.Services
         /// <summary>
         /// Sets whether Save As can be used, apart from the plain save state.
         /// </summary>
-        void SetToSaveAsState(bool CanSaveAs);
+        void SetToSaveAsState(bool canSaveAs);
 
         /// <summary>
         /// These Set calls switch UI state flags; each pair of states needs both calls kept in
