@@ -377,7 +377,7 @@ namespace BribeNor
             e.Handled = true;
         }
 
-        private void BarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+        private void PreferencesButtonItem_ItemClick(object sender, ItemClickEventArgs e)
         {
             var preferencesView = new PreferencesView();
             preferencesView.Owner = this;
@@ -404,7 +404,7 @@ namespace BribeNor
         /// All theme items share this handler and are told apart by their menu caption, so renaming
         /// a caption in the XAML silently stops that theme from applying.
         /// </summary>
-        private void ColorfulThemeButtonItem_OnItemClick(object sender, ItemClickEventArgs e)
+        private void ThemeButtonItem_OnItemClick(object sender, ItemClickEventArgs e)
         {
             string content = (string)e.Item.Content;
             if (content == "Colorful")
