@@ -102,8 +102,6 @@ namespace BribeNor.Services
 
         private FileStream? fileStream;
 
-        #region LaMejora1
-
         public MyTabCurrentView MyTabCurrentView
         {
             get => myTabCurrentView;
@@ -125,8 +123,6 @@ namespace BribeNor.Services
         {
             this.mainPdfDocumentProcessor = newPdfDocumentProcessor!;
         }
-
-        #endregion
 
         /// <summary>
         /// To have control, you shouldn't be able to change it
@@ -168,9 +164,8 @@ namespace BribeNor.Services
         public string? FilePath { get; set; }
 
         /// <summary>
-        /// From MainWindowsViewModel_1. To make a MyNavigationProperty 
+        /// The tab's file path; null or empty for a document that has not been saved yet.
         /// </summary>
-        /// <returns></returns>
         public string? GetCurrentPath()
         {
             return FilePath;
@@ -444,11 +439,8 @@ namespace BribeNor.Services
 
         private void MyPdfViewerControl_DocumentClosing(DependencyObject d, DocumentClosingEventArgs e)
         {
-            #region lm4
-
             e.SaveDialogResult = MessageBoxResult.No;
             e.Handled = true;
-            #endregion
         }
 
         private void MyPdfViewerControl_AnnotationCreated(DependencyObject d, PdfAnnotationCreatedEventArgs e)
