@@ -391,7 +391,7 @@ namespace BribeNor
         /// </summary>
         private void MainWindow_OnContentRendered(object sender, EventArgs e)
         {
-            if (!settingsFileHelper.ReadSetting("initialized").Item1)
+            if (!settingsFileHelper.ReadSetting("initialized").Success)
             {
                 settingsFileHelper.AddUpdateAppSettings("initialized", "true");
                 messageHelper.ShowMessage("Please restart computer to finish installation.", this);

@@ -15,8 +15,8 @@ namespace BribeNor.Helpers
     {
         (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
         FileStream GetFileStream(string filePath);
-        (bool success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
-        (bool success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream);
+        (bool Success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream);
+        (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream);
         (bool Success, string NewFilePath, FileStream NewFileStream) SaveNewFileToOtherLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor);
     }
 }

@@ -13,14 +13,14 @@ namespace BribeNor.Helpers
 {
     public class LoadSaveHelper : ILoadSaveHelper
     {
-        private BribeNor.Services.IGeneralContainer generalContainer;
+        private IGeneralContainer generalContainer;
         private IMyPdfStreamHelper pdfStreamHelper;
-        private BribeNor.Services.IPdfPropertiesService pdfPropertiesService;
+        private IPdfPropertiesService pdfPropertiesService;
         private IMessageHelper messageHelper;
         private IFileHelper fileHelper;
         private IRecentFolderFilesHelper recentFolderFilesHelper;
 
-        public LoadSaveHelper(IMyPdfStreamHelper pdfStreamHelper, BribeNor.Services.IPdfPropertiesService pdfPropertiesService, IMessageHelper messageHelper, IFileHelper fileHelper, IRecentFolderFilesHelper recentFolderFilesHelper, BribeNor.Services.IGeneralContainer generalContainer)
+        public LoadSaveHelper(IMyPdfStreamHelper pdfStreamHelper, IPdfPropertiesService pdfPropertiesService, IMessageHelper messageHelper, IFileHelper fileHelper, IRecentFolderFilesHelper recentFolderFilesHelper, IGeneralContainer generalContainer)
         {
             this.generalContainer = generalContainer;
             this.pdfStreamHelper = pdfStreamHelper;
@@ -34,7 +34,7 @@ namespace BribeNor.Helpers
         /// Saves the viewer's document and reloads it from disk, restoring page, layout, zoom and
         /// scroll. If the path is empty, the save dialog asks for one.
         /// </summary>
-        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
+        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
         {
             int savedPageNumber = 0;
             var savedPageLayout = pdfViewerControl.PageLayout;
@@ -49,7 +49,7 @@ namespace BribeNor.Helpers
             MemoryStream documentStream = null;
             SplashScreenManager.CloseAll();
 
-            if (BribeNor.Helpers.LoadSaveHelper.IsFileReadOnly(filePath))
+            if (IsFileReadOnly(filePath))
             {
                 SplashScreenManager.CloseAll();
                 messageHelper.ShowMessage("The file may be a read only, or another user has it open. Please save the document with a different name or in a different location.");
@@ -139,7 +139,7 @@ namespace BribeNor.Helpers
         /// The current stream is disposed only after success. The chosen path is returned even on
         /// failure.
         /// </summary>
-        public (bool success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
+        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveToOtherLocation(ICurrentTabService currentTabService, PdfViewerControl pdfViewerControl, string filePath, FileStream fileStream)
         {
             var currentFileName = "";
             if (!String.IsNullOrEmpty(filePath))
@@ -153,11 +153,11 @@ namespace BribeNor.Helpers
             }
             var result = SaveToTheSameLocation(currentTabService, pdfViewerControl, newFilePath,
                 String.Equals(newFilePath, filePath, StringComparison.OrdinalIgnoreCase) ? fileStream : null);
-            if (result.Item1 && fileStream != null)
+            if (result.Success && fileStream != null)
             {
                 fileStream.Dispose();
             }
-            return (result.Item1, newFilePath, result.NewFileStream);
+            return (result.Success, newFilePath, result.NewFileStream);
         }
 
 
@@ -165,7 +165,7 @@ namespace BribeNor.Helpers
         /// Saves a processor that is not bound to a viewer, and does not dispose it. A wait
         /// indicator is shown only if no splash screen is open.
         /// </summary>
-        public (bool success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream)
+        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveToTheSameLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor, string filePath, FileStream fileStream)
         {
             bool isSuccess = false;
             if (!SplashScreenManager.ActiveSplashScreens.Any())
@@ -210,20 +210,20 @@ namespace BribeNor.Helpers
             return (isSuccess, filePath, fileStream);
         }
 
-        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveNewFileToOtherLocation(BribeNor.Services.ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor)
+        public (bool Success, string NewFilePath, FileStream NewFileStream) SaveNewFileToOtherLocation(ICurrentTabService currentTabService, PdfDocumentProcessor pdfDocumentProcessor)
         {
             // Default name for an unsaved document, e.g. "new file 3" when the counter is 3.
-            var currentFileName = "new file " + BribeNor.Services.CurrentTabService.PdfWithoutPathNumber.ToString();
+            var currentFileName = "new file " + CurrentTabService.PdfWithoutPathNumber.ToString();
             var newFilePath = fileHelper.ShowSaveAsDialog(currentFileName);
             if (String.IsNullOrEmpty(newFilePath))
             {
                 return (false, "", null);
             }
             var result = SaveToTheSameLocation(currentTabService, pdfDocumentProcessor, newFilePath, null);
-            return (result.Item1, newFilePath, result.NewFileStream);
+            return (result.Success, newFilePath, result.NewFileStream);
         }
 
-        private void SaveDocumentWithPropertiesPasswordForPdfProcessor(PdfDocumentProcessor pdfDocumentProcessor, string filePath, BribeNor.Services.ICurrentTabService currentTabService)
+        private void SaveDocumentWithPropertiesPasswordForPdfProcessor(PdfDocumentProcessor pdfDocumentProcessor, string filePath, ICurrentTabService currentTabService)
         {
             // Pending properties are applied once, then cleared on the tab so later saves skip
             // them.
