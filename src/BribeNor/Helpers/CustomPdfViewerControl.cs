@@ -25,7 +25,7 @@ namespace BribeNor.Helpers
             // Removes the handlers already attached so only this one answers the request. It must
             // run before the subscription below, or that handler would be cleared too.
             ClearEventInvocations(document, "RequestPassword");
-            document.RequestPassword += Document_RequestPassword; ;
+            document.RequestPassword += Document_RequestPassword;
             return document;
         }
 

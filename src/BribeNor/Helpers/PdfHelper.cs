@@ -30,7 +30,7 @@ namespace BribeNor.Helpers
                 pdfDocumentProcessor.Document.Pages[pageNumber -1].Rotate = pdfDocumentProcessor.Document.Pages[pageNumber - 1].Rotate + 90;
             }else
             {
-                pdfDocumentProcessor.Document.Pages[pageNumber -1 ].Rotate = pdfDocumentProcessor.Document.Pages[pageNumber - 1].Rotate + -90;
+                pdfDocumentProcessor.Document.Pages[pageNumber -1 ].Rotate = pdfDocumentProcessor.Document.Pages[pageNumber - 1].Rotate - 90;
             }
         }
 

@@ -43,7 +43,6 @@ public class SettingsFileHelper : ISettingsFileHelper
 
     public (bool Success, string Value) ReadSetting(string key)
     {
-        (bool success, string Value) result = (false, "");
         // Lookup uses the list's default string equality, so keys are case-sensitive. A missing
         // key gives (false, "").
         var keyIndex = MyInnerSettings.MyKeyList.IndexOf(key);
@@ -52,7 +51,7 @@ public class SettingsFileHelper : ISettingsFileHelper
             return (true, MyInnerSettings.MyValueList[keyIndex]);
         }
 
-        return result;
+        return (false, "");
     }
 
     public void AddUpdateAppSettings(string key, string value)

@@ -38,7 +38,7 @@ namespace BribeNor.Services
             }
 
             var extractPagesView = new ExtractPagesView();
-            extractPagesView.Owner = (System.Windows.Window)generalContainer.GetMainWindow();
+            extractPagesView.Owner = generalContainer.GetMainWindow();
 
             var dialogResult = extractPagesView.ShowDialog();
 

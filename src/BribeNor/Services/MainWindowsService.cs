@@ -75,8 +75,7 @@ namespace BribeNor.Services
             // already have one up don't stack a second.
             if (!SplashScreenManager.ActiveSplashScreens.Any())
             {
-                var wr = SplashScreenManager.CreateWaitIndicator(null);
-                wr.Show();
+                SplashScreenManager.CreateWaitIndicator(null).Show();
             }
 
             string pathForLastIndex = "";
@@ -152,9 +151,7 @@ namespace BribeNor.Services
         /// </summary>
         public DXTabItem AddEmptyTab()
         {
-            DXTabItem dxTab = null;
-
-            dxTab = new DXTabItem();
+            DXTabItem dxTab = new DXTabItem();
             CurrentTabService currentTab = new CurrentTabService(dxTab);
 
             TabControl.Items.Add(dxTab);
@@ -176,9 +173,8 @@ namespace BribeNor.Services
             DXTabItem dxTab = null;
             var result = fileHelper.OpenFileToImportWithDialog();
 
-            if (result.Item1 == true)
+            if (result.usedDialog)
             {
-                SplashScreenManager.ActiveSplashScreens.Count();
                 dxTab = new DXTabItem();
                 CurrentTabService currentTab = new CurrentTabService(dxTab);
 
@@ -203,7 +199,7 @@ namespace BribeNor.Services
 
                 // The processor returned by the converter replaces the local one, and it is that
                 // returned processor which gets disposed.
-                pdfDocumentProcessor = myPdfConverter.ConvertFromFilesToPdf(result.Item2, pdfDocumentProcessor, -1);
+                pdfDocumentProcessor = myPdfConverter.ConvertFromFilesToPdf(result.newFilePaths, pdfDocumentProcessor, -1);
 
                 // The processor is disposed right after this call, so the viewer must not keep
                 // using it.
@@ -213,7 +209,7 @@ namespace BribeNor.Services
                 currentTab.GetPdfViewerControl().CurrentPageNumber = 0;
                 currentTab.NotSavedNewlyCreatedFile = true;
                 // The first imported file sets the recent directory.
-                recentFolderFilesHelper.SetRecentDirectoryAndFile(result.Item2[0]);
+                recentFolderFilesHelper.SetRecentDirectoryAndFile(result.newFilePaths[0]);
             }
 
             return dxTab;

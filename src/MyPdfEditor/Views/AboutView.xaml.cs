@@ -19,8 +19,7 @@ namespace MyPdfEditor.Views
         {
             InitializeComponent();
 
-            var versionText = "v. 3.2.6";
-            VersionTextBlock.Text = versionText;
+            VersionTextBlock.Text = "v. 3.2.6";
 
             generalContainer = App.DependencyContainer.GetService<IGeneralContainer>();
             messageHelper = App.DependencyContainer.GetService<IMessageHelper>();

@@ -72,9 +72,7 @@ namespace MyPdfEditor.Views
                 this.newFilesCount++;
             }
 
-            var quantity = $@"pages into independent {this.newFilesCount} PDF files.";
-
-            this.InfoTextBlock.Text = quantity;
+            this.InfoTextBlock.Text = $"pages into independent {this.newFilesCount} PDF files.";
         }
 
         private void PagesNumberTextEdit_EditValueChanged(object sender, EditValueChangedEventArgs e)

@@ -184,9 +184,8 @@ namespace BribeNor.Services.Preferences
                 generalPreferences.PdfPageLayout = DevExpress.Pdf.PdfPageLayout.TwoPageLeft;
             }
 
-            // This compares against the underlying value 0, not a named member. It is the only
-            // place that yields ActualSize.
-            if (myGeneralPreferences.MyZoomMode == 0)
+            // The only place that yields ActualSize.
+            if (myGeneralPreferences.MyZoomMode == MyZoomMode.ActualSize)
             {
                 generalPreferences.ZoomMode = ZoomMode.ActualSize;
             }
