@@ -312,15 +312,15 @@ namespace BribeNor.Services
                 return;
             }
 
-            var generalPreferencesViewModel = preferencesService.GetPdfViewerGeneralPreferences();
+            var viewerPreferences = preferencesService.GetPdfViewerGeneralPreferences();
 
-            myTabView.MyPdfViewerControl.MarkupToolsSettings.Author = generalPreferencesViewModel.UserName;
-            myTabView.MyPdfViewerControl.PageLayout = generalPreferencesViewModel.PdfPageLayout;
+            myTabView.MyPdfViewerControl.MarkupToolsSettings.Author = viewerPreferences.UserName;
+            myTabView.MyPdfViewerControl.PageLayout = viewerPreferences.PdfPageLayout;
 
-            myTabView.MyPdfViewerControl.ZoomMode = generalPreferencesViewModel.ZoomMode;
-            if (generalPreferencesViewModel.ZoomMode == ZoomMode.Custom)
+            myTabView.MyPdfViewerControl.ZoomMode = viewerPreferences.ZoomMode;
+            if (viewerPreferences.ZoomMode == ZoomMode.Custom)
             {
-                myTabView.MyPdfViewerControl.ZoomFactor = generalPreferencesViewModel.ZoomFactor;
+                myTabView.MyPdfViewerControl.ZoomFactor = viewerPreferences.ZoomFactor;
             }
 
             // Created stays null when the document has no creation date.
@@ -535,14 +535,14 @@ namespace BribeNor.Services
                         MemoryStream? memoryStream = myPdfStreamHelper.GetNewMemoryStream(myTabView.MyPdfViewerControl);
                         mainPdfDocumentProcessor = myPdfStreamHelper.GetNewPdfDocumentProcessor(memoryStream);
                     }
-                    (bool isNewSaved, string? newSaveFilepath, FileStream? newCreatedFileStream) = saveHelper.SaveNewFileToOtherLocation(this, mainPdfDocumentProcessor);
+                    (bool isNewSaved, string? newSaveFilePath, FileStream? newCreatedFileStream) = saveHelper.SaveNewFileToOtherLocation(this, mainPdfDocumentProcessor);
 
                     if (isNewSaved)
                     {
                         ToSave = false;
 
                         this.fileStream = newCreatedFileStream;
-                        FilePath = newSaveFilepath;
+                        FilePath = newSaveFilePath;
 
                         // Header refreshed again because FilePath changed after ToSave already
                         // redrew it.
@@ -552,21 +552,21 @@ namespace BribeNor.Services
                 }
             }
 
-            (bool isSaved, string? saveFilepath, FileStream? newfileStream) = saveHelper.SaveToTheSameLocation(this, myTabView.MyPdfViewerControl, FilePath, GetCurrentFileStream());
+            (bool isSaved, string? saveFilePath, FileStream? newFileStream) = saveHelper.SaveToTheSameLocation(this, myTabView.MyPdfViewerControl, FilePath, GetCurrentFileStream());
 
             if (isSaved)
             {
                 ToSave = false;
 
-                this.fileStream = newfileStream;
-                FilePath = saveFilepath;
+                this.fileStream = newFileStream;
+                FilePath = saveFilePath;
                 return;
 
             }
 
             // The helper signals with the literal "saveas" that a same-location save is not
             // possible and a new location is needed.
-            if (saveFilepath == "saveas")
+            if (saveFilePath == "saveas")
             {
                 SaveAsFile(tabCurrentView);
             }
@@ -581,12 +581,12 @@ namespace BribeNor.Services
                 // first.
                 myPdfStreamHelper.SetPdfViewerControlFromPdfDocumentProcessor(myTabView.MyPdfViewerControl, mainPdfDocumentProcessor, true);
             }
-            (bool isSaved, string? saveFilepath, FileStream? newfileStream) = saveHelper.SaveToOtherLocation(this, myTabView.MyPdfViewerControl, FilePath, GetCurrentFileStream());
+            (bool isSaved, string? saveFilePath, FileStream? newFileStream) = saveHelper.SaveToOtherLocation(this, myTabView.MyPdfViewerControl, FilePath, GetCurrentFileStream());
 
             if (isSaved)
             {
-                this.fileStream = newfileStream;
-                FilePath = saveFilepath;
+                this.fileStream = newFileStream;
+                FilePath = saveFilePath;
 
                 ToSave = false;
 
